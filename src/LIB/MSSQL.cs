@@ -10,7 +10,7 @@ namespace IXVAVAN.LIB
     /// </summary>
     public static class MSSQL
     {
-        public static string connectionString = "server = 203.0.113.10; uid = <db_user>; pwd = <db_password>; database = ElmeRaTCS;";
+        public static string connectionString = System.Configuration.ConfigurationManager.AppSettings["ElmeRaTCS"];
         /// <summary>
         /// Runs the caller's query text as is, with no parameters, and maps columns by position, so
         /// the SELECT must return exactly these eight columns in this order.
