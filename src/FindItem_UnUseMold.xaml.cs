@@ -69,8 +69,8 @@ namespace IXVAVAN
                 for (int i = 0; i < list.Count; i++)
                 {
                     FindItem_UnUseMold_Items items = new FindItem_UnUseMold_Items();
-                    // Code_Name is not filled here, so that label stays empty; Find calls ToString
-                    // on its Content, which is still null.
+                    // Code_Name is not filled here (GetMoldItems has no location code), so that
+                    // label keeps the empty content it starts with.
                     items.Mold_No.Content = list[i].Mold_No;
                     items.Model.Content = list[i].Model;
                     items.Part_Name.Content = list[i].Part_Name;

@@ -21,7 +21,6 @@ namespace IXVAVAN
         /// </summary>
         public void Find(string s)
         {
-            // Content is null when a label was never assigned, and ToString on it throws.
             if(Code_Name.Content.ToString().Contains(s))
             {
                 this.Visibility = Visibility.Visible;

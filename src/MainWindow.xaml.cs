@@ -283,8 +283,8 @@ namespace IXVAVAN
                         _lblCount += 1;
                     }
                 }
-                // This can run off the UI thread, from Run or from ResetList. The empty catch
-                // hides any thread-access exception, leaving the pages partly built.
+                // This can run off the UI thread from ResetList. The empty catch hides any
+                // thread-access exception, leaving the pages partly built.
                 statPanel.lbPage.Content = (pv.SelectedIndex + 1).ToString() + " / " + pv.Items.Count.ToString();
             }
             catch
@@ -381,7 +381,7 @@ namespace IXVAVAN
                 {
                     if (panelList.Count == 0)
                     {
-                        Refresh();
+                        this.Dispatcher.Invoke(new Action(Refresh));
                     }
                     else
                     {
@@ -426,6 +426,8 @@ namespace IXVAVAN
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
+            pv.Items.Clear();
+            panelList.Clear();
             Refresh();
         }
     }

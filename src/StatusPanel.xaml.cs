@@ -44,7 +44,7 @@ namespace IXVAVAN
                 else
                 {
                     // 미등록 금형 도킹 예정 금형 리스트
-                    var window = new FindItem_UnUseMold(ProcessName.Content.ToString());
+                    var window = new FindItem_UnUseMold(process);
                     new DXWindow
                     {
                         Width = 800,
@@ -74,7 +74,7 @@ namespace IXVAVAN
                 else
                 {
                     // 현재 장착 된 금형 리스트
-                    var window = new FindItem_UseMold(ProcessName.Content.ToString());
+                    var window = new FindItem_UseMold(process);
                     new DXWindow
                     {
                         Width = 1000,
