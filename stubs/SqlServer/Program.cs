@@ -3,6 +3,7 @@
 // through Npgsql (compat.sql gives PostgreSQL the T-SQL that the program uses). Every column comes
 // back as NVARCHAR text. Any login is accepted: no sign-in is rebuilt.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Net;
@@ -160,7 +161,7 @@ namespace SqlServer
             r.ReadUInt16();     // proc id 10, sp_executesql
             r.ReadUInt16();     // option flags
             string statement = null;
-            var parameters = new System.Collections.Generic.List<NpgsqlParameter>();
+            var parameters = new List<NpgsqlParameter>();
             for (int index = 0; r.BaseStream.Position < request.Length; index++)
             {
                 string name = new string(r.ReadChars(r.ReadByte()));
@@ -184,7 +185,7 @@ namespace SqlServer
         /// <summary>
         /// Runs one statement and writes its result sets, or an ERROR token if PostgreSQL rejects it.
         /// </summary>
-        static void Run(BinaryWriter reply, string sql, System.Collections.Generic.List<NpgsqlParameter> parameters)
+        static void Run(BinaryWriter reply, string sql, List<NpgsqlParameter> parameters)
         {
             var start = reply.BaseStream.Position;
             try
