@@ -21,8 +21,8 @@ namespace IXVAVAN
         /// </summary>
         public void Find(string s)
         {
-            // If a database value is null, its label Content is null and the ToString call here
-            // throws.
+            // GetMoldUseItems turns a null database value into an empty string, so every label
+            // holds text here.
             if (Code_Name.Content.ToString().Contains(s))
             {
                 this.Visibility = Visibility.Visible;

@@ -99,15 +99,15 @@ namespace IXVAVAN
 
                 this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                 {
-                    if (ret.Count == 0)
+                    if (item == null)
                     {
                         SetRed();
                     }
                     else
                     {
                         // For sector "기타", any change from the shown values sets Tag to "N" and
-                        // skips the redraw. MainWindow then rebuilds all pages. On the first load,
-                        // the empty labels also count as a change.
+                        // skips the redraw. MainWindow then rebuilds all pages. On the first load
+                        // the labels are still unset, so the slot is drawn.
                         if (item.sector == "기타" && model.Content != null && part_nm.Text != null && mold_no.Content != null)
                         {
                             if (model.Content.ToString() != item.model || part_nm.Text != item.part_nm || mold_no.Content.ToString() != item.mold_no)
@@ -159,8 +159,11 @@ namespace IXVAVAN
             }
             catch (Exception e)
             {
-                // Runs on the background thread, so the message box is shown off the UI thread.
-                DXMessageBox.Show(string.Format("process : {0}\nPosition : {1}\nException:{2}", strProcess, strPosition, e.Message));
+                // Runs on the background thread, so the message box is queued to the UI thread.
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    DXMessageBox.Show(string.Format("process : {0}\nPosition : {1}\nException:{2}", strProcess, strPosition, e.Message));
+                }));
             }
         }
 

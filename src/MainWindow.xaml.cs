@@ -156,7 +156,7 @@ namespace IXVAVAN
             ThreadPool.QueueUserWorkItem(TimerThreadStart);
 
             // 금형 상태 체크
-            th = new Thread(Run);
+            th = new Thread(Run) { IsBackground = true };
             th.Start();
         }
 

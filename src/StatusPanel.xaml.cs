@@ -102,9 +102,9 @@ namespace IXVAVAN
             {
                 try
                 {
-                    // Maps the display name "사출" to the database key "INJECTION". This runs
-                    // asynchronously, so the first queries may still use an empty process string.
-                    this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                    // Maps the display name "사출" to the database key "INJECTION". This waits for
+                    // the UI thread, so the queries below use the key it sets.
+                    this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                     {
                         if (ProcessName.Content.ToString() == "사출")
                         {

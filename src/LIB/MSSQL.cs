@@ -367,8 +367,8 @@ namespace IXVAVAN.LIB
                     result.Add(data);
                 }
             }
+            conn.Close();
 
-            // The connection is left open here; only the reader is disposed.
             return result;
         }
     }

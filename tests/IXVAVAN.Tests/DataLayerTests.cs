@@ -39,10 +39,21 @@ namespace IXVAVAN.Tests
         [Fact]
         public void MountedMoldsCarryTheirLocationModelAndPartName()
         {
-            var items = MSSQL.GetMoldUseItems("INJECTION");
+            // With one pooled connection, the second list opens only if the first gave it back.
+            var saved = MSSQL.connectionString;
+            MSSQL.connectionString = saved + "Max Pool Size = 1;";
+            try
+            {
+                MSSQL.GetMoldUseItems("INJECTION");
+                var items = MSSQL.GetMoldUseItems("INJECTION");
 
-            Assert.Equal(new[] { "사출-B-1|I1|MODEL-I1|PART I1" },
-                items.Select(m => m.Code_Name + "|" + m.Mold_No + "|" + m.Model + "|" + m.Part_Name));
+                Assert.Equal(new[] { "사출-B-1|I1|MODEL-I1|PART I1" },
+                    items.Select(m => m.Code_Name + "|" + m.Mold_No + "|" + m.Model + "|" + m.Part_Name));
+            }
+            finally
+            {
+                MSSQL.connectionString = saved;
+            }
         }
 
         [Fact]
