@@ -34,7 +34,7 @@ namespace IXVAVAN
         /// Each click opens a new, separate window, so clicking a tile twice gives two monitoring
         /// windows for the same process.
         /// </summary>
-        private void ShowMonitoring(string title)
+        private void ShowMonitoring(string process)
         {
             try
             {
@@ -45,15 +45,15 @@ namespace IXVAVAN
                 // once the user restores the window.
                 w.WindowState = System.Windows.WindowState.Maximized;
 
-                if (title == "SMC")
+                if (process == "SMC")
                 {
                     w.Content = new MainWindow("SMC");
                 }
-                else if (title == "RIM")
+                else if (process == "RIM")
                 {
                     w.Content = new MainWindow("RIM");
                 }
-                else if (title == "사출")
+                else if (process == "사출")
                 {
                     w.Content = new MainWindow("사출");
                 }

@@ -26,14 +26,14 @@ namespace IXVAVAN
             {
                 if(item.model.Content.ToString() !="" && item.part_nm.Text.ToString() != "")
                 {
-                    FindItem_Items items = new FindItem_Items();
-                    items.lbModel.Content = item.model.Content.ToString();
-                    items.lbMold.Content = item.part_nm.Text.ToString();
-                    items.lbPosition.Content = item._position.Content.ToString();
-                    items.Height = 40;
-                    this.items.Add(items);
+                    FindItem_Items row = new FindItem_Items();
+                    row.lbModel.Content = item.model.Content.ToString();
+                    row.lbPartName.Content = item.part_nm.Text.ToString();
+                    row.lbPosition.Content = item._position.Content.ToString();
+                    row.Height = 40;
+                    this.items.Add(row);
 
-                    this._stackPanel.Children.Add(items);
+                    this._stackPanel.Children.Add(row);
                 }
             }
 

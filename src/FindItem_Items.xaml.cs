@@ -22,7 +22,7 @@ namespace IXVAVAN
         {
             // Contains is case-sensitive and ordinal; the caller upper-cases the query before
             // passing it in.
-            if(lbModel.Content.ToString().Contains(s) || lbMold.Content.ToString().Contains(s) )
+            if(lbModel.Content.ToString().Contains(s) || lbPartName.Content.ToString().Contains(s) )
             {
                 this.Visibility = Visibility.Visible;
             }

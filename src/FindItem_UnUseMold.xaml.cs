@@ -19,16 +19,16 @@ namespace IXVAVAN
         /// created.
         /// </summary>
         List<FindItem_UnUseMold_Items> items = new List<FindItem_UnUseMold_Items>();
-        string _s = "";
+        string _process = "";
 
         /// <summary>
-        /// s is handed unchanged to MSSQL.GetMoldItems when the control loads; it is not used
+        /// process is handed unchanged to MSSQL.GetMoldItems when the control loads; it is not used
         /// anywhere else here.
         /// </summary>
-        public FindItem_UnUseMold(string s)
+        public FindItem_UnUseMold(string process)
         {
             InitializeComponent();
-            this._s = s;
+            this._process = process;
 
             this.searchBox.EditValueChanged += (ss, ee) =>
             {
@@ -60,7 +60,7 @@ namespace IXVAVAN
         {
             try
             {
-                var list = MSSQL.GetMoldItems(_s);
+                var list = MSSQL.GetMoldItems(_process);
                 // A null result leaves the list empty with no message to the user.
                 if (list == null)
                 {
@@ -68,16 +68,16 @@ namespace IXVAVAN
                 }
                 for (int i = 0; i < list.Count; i++)
                 {
-                    FindItem_UnUseMold_Items items = new FindItem_UnUseMold_Items();
+                    FindItem_UnUseMold_Items row = new FindItem_UnUseMold_Items();
                     // Code_Name is not filled here (GetMoldItems has no location code), so that
                     // label keeps the empty content it starts with.
-                    items.Mold_No.Content = list[i].Mold_No;
-                    items.Model.Content = list[i].Model;
-                    items.Part_Name.Content = list[i].Part_Name;
-                    items.Height = 40;
+                    row.Mold_No.Content = list[i].Mold_No;
+                    row.Model.Content = list[i].Model;
+                    row.Part_Name.Content = list[i].Part_Name;
+                    row.Height = 40;
 
-                    this._stackPanel.Children.Add(items);
-                    this.items.Add(items);
+                    this._stackPanel.Children.Add(row);
+                    this.items.Add(row);
                 }
             }
             catch (Exception ex)

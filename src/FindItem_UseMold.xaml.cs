@@ -14,14 +14,14 @@ namespace IXVAVAN
     public partial class FindItem_UseMold : UserControl
     {
         List<FindItem_UseMold_Items> items = new List<FindItem_UseMold_Items>();
-        string _s = "";
+        string _process = "";
         /// <summary>
-        /// s is handed unchanged to LIB.MSSQL.GetMoldUseItems when the control loads.
+        /// process is handed unchanged to LIB.MSSQL.GetMoldUseItems when the control loads.
         /// </summary>
-        public FindItem_UseMold(string s)
+        public FindItem_UseMold(string process)
         {
             InitializeComponent();
-            this._s = s;
+            this._process = process;
 
             this.searchBox.EditValueChanged += (ss, ee) =>
             {
@@ -44,14 +44,14 @@ namespace IXVAVAN
 
             // Loading is deferred to Loaded so that a failed query reports through the message box
             // below instead of failing construction.
-            this.Loaded += FindItem_UnUseMold_Loaded;
+            this.Loaded += FindItem_UseMold_Loaded;
         }
 
-        private void FindItem_UnUseMold_Loaded(object sender, RoutedEventArgs e)
+        private void FindItem_UseMold_Loaded(object sender, RoutedEventArgs e)
         {
             try
             {
-                var list = LIB.MSSQL.GetMoldUseItems(_s);
+                var list = LIB.MSSQL.GetMoldUseItems(_process);
                 // A null result leaves the panel empty and shows no message.
                 if (list == null)
                 {
@@ -59,18 +59,18 @@ namespace IXVAVAN
                 }
                 for (int i = 0; i < list.Count; i++)
                 {
-                    FindItem_UseMold_Items items = new FindItem_UseMold_Items();
+                    FindItem_UseMold_Items row = new FindItem_UseMold_Items();
                     // All four labels are filled here, unlike in the unused-mold list, so Find can
                     // read every column.
-                    items.Code_Name.Content = list[i].Code_Name;
-                    items.Mold_No.Content = list[i].Mold_No;
-                    items.Model.Content = list[i].Model;
-                    items.Part_Name.Content = list[i].Part_Name;
+                    row.Code_Name.Content = list[i].Code_Name;
+                    row.Mold_No.Content = list[i].Mold_No;
+                    row.Model.Content = list[i].Model;
+                    row.Part_Name.Content = list[i].Part_Name;
                     // Fixed 40-unit rows, the same height as the rows in the other search panels.
-                    items.Height = 40;
+                    row.Height = 40;
 
-                    this._stackPanel.Children.Add(items);
-                    this.items.Add(items);
+                    this._stackPanel.Children.Add(row);
+                    this.items.Add(row);
                 }
             }
             catch (Exception ex)

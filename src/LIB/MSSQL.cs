@@ -208,8 +208,8 @@ namespace IXVAVAN.LIB
             try
             {
                 var result = new List<MoldItem>();
-                var result_total = new List<MoldItem>();
-                var result_place = new List<MoldItem>();
+                var result_located = new List<MoldItem>();
+                var result_mounted = new List<MoldItem>();
 
                 SqlConnection conn = new SqlConnection(connectionString);
                 SqlCommand cmd = new SqlCommand();
@@ -262,7 +262,7 @@ namespace IXVAVAN.LIB
                         data.Mold_No = reader[0].ToString();
                         data.Model = reader[1].ToString();
 
-                        result_total.Add(data);
+                        result_located.Add(data);
                     }
                 }
                 conn.Close();
@@ -284,7 +284,7 @@ namespace IXVAVAN.LIB
                         MoldItem data = new MoldItem();
                         data.Mold_No = reader[0].ToString();
 
-                        result_place.Add(data);
+                        result_mounted.Add(data);
                     }
                 }
                 conn.Close();
@@ -293,11 +293,11 @@ namespace IXVAVAN.LIB
                 // stops after the first match. Cost is the product of both list sizes.
                 for (int i = 0; i < result.Count; i++)
                 {
-                    for (int j = 0; j < result_total.Count; j++)
+                    for (int j = 0; j < result_located.Count; j++)
                     {
                         // Mold numbers are compared exactly with ==, so case or trailing space
                         // differences keep a mold in the result.
-                        if (result[i].Mold_No == result_total[j].Mold_No)
+                        if (result[i].Mold_No == result_located[j].Mold_No)
                         {
                             result.RemoveAt(i);
                             i--;
@@ -310,9 +310,9 @@ namespace IXVAVAN.LIB
                 // sets is removed once only.
                 for (int i = 0; i < result.Count; i++)
                 {
-                    for (int j = 0; j < result_place.Count; j++)
+                    for (int j = 0; j < result_mounted.Count; j++)
                     {
-                        if (result[i].Mold_No == result_place[j].Mold_No)
+                        if (result[i].Mold_No == result_mounted[j].Mold_No)
                         {
                             result.RemoveAt(i);
                             i--;
