@@ -95,7 +95,7 @@ namespace IXVAVAN
                 // turns it red.
                 if (ret == null) { return; }
 
-                IXVAVAN.Entities.MoldCode_Scan item = ret.Count > 0 ? ret[0] : null;
+                MoldCode_Scan item = ret.Count > 0 ? ret[0] : null;
 
                 this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                 {
@@ -125,15 +125,15 @@ namespace IXVAVAN
                             _process.Content = item.line;
                             if (item.line == "SMC")
                             {
-                                _position.Content = item.position.ToString().Replace("EDIMS01-SMC-","");
+                                _position.Content = item.position.Replace("EDIMS01-SMC-","");
 
                             } else if (item.line == "RIM")
                             {
-                                _position.Content = item.position.ToString().Replace("EDIMS01-RIM-", "");
+                                _position.Content = item.position.Replace("EDIMS01-RIM-", "");
 
                             } else if (item.line == "사출")
                             {
-                                _position.Content = item.position.ToString().Replace("EDIMS01-사출-", "");
+                                _position.Content = item.position.Replace("EDIMS01-사출-", "");
                             }
                         }
 

@@ -180,7 +180,7 @@ namespace IXVAVAN
 
                     isClear = false;
                 }
-                System.Threading.Thread.Sleep(1000);
+                Thread.Sleep(1000);
             }
         }
 
@@ -233,8 +233,7 @@ namespace IXVAVAN
                 // across the server's default collation.
                 query += " ORDER BY process DESC, position COLLATE Latin1_General_CS_AI";
 
-                List<IXVAVAN.Entities.MoldCode_Scan> ret;
-                ret = LIB.MSSQL.GetMoldInfo(query);
+                List<MoldCode_Scan> ret = LIB.MSSQL.GetMoldInfo(query);
                 // A null result and an empty result show the same message. No page is added, so
                 // panelList stays empty and Run calls Refresh again every second.
                 if (ret == null || ret.Count == 0)

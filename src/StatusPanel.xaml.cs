@@ -97,7 +97,7 @@ namespace IXVAVAN
         /// </summary>
         private void ThreadStart(object o)
         {
-            System.Threading.Thread.Sleep(100);
+            Thread.Sleep(100);
             while (true)
             {
                 try
